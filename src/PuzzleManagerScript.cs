@@ -141,6 +141,7 @@ public class PuzzleManagerScript : MonoBehaviour
             Destroy(selectedObjects[i].gameObject);
             isSwitching = false;
         }
+        selectedObjects.Clear();
     }
     void CreateNewBlock()
     {

@@ -76,8 +76,8 @@ public class PuzzleManagerScript : MonoBehaviour
                 else
                 {
                     unclickSource.Play();
-                    // Deselecting resets the count to 0 even when the first block stays selected,
-                    // so the next click starts a new selection.
+                    // Only the first block can be selected here; deselecting it resets the count
+                    // to 0, so the next click starts a new selection.
                     selectedObjects.Remove(hit.collider.gameObject);
                     redBlockScript.selected = false;
                     redBlockScript.Selected();
@@ -131,8 +131,7 @@ public class PuzzleManagerScript : MonoBehaviour
     void BlockDestroy()
     {
         combineSource.Play();
-        // Uses the count captured at the start of the frame the second block was added, before
-        // that add, so it may miss the second block.
+        // listCount was read at the start of this frame's Update, so it counts both blocks.
         listDestroy = listCount;
         
         for (int i = listDestroy-1; i>= 0; i--)
